@@ -101,28 +101,28 @@ public class TargetSwitcher : MonoBehaviour
         if(targetIndex < childCount)
         {
             //GET THE RING SPLASH POS
-            int rand = RingPosition.instance.ringPos;
+            int ringPos = RingPosition.instance.ringPos;
             // Range excludes 5, so star and outer groups need at least five children.
-            int rand_2 = UnityEngine.Random.Range(0, 5); //STAR DESTINATION
+            int pointIndex = UnityEngine.Random.Range(0, 5); //STAR DESTINATION
             //CALCULATE THE RING POS
-            if (rand == 0)
+            if (ringPos == 0)
             {
                 //MIDDLE CALCULATION
                 isOuter = false;
-                finalDestiation = targetsTransform[targetIndex].GetChild(rand).transform;
+                finalDestiation = targetsTransform[targetIndex].GetChild(ringPos);
             }
-            else if(rand == 1)
+            else if(ringPos == 1)
             {
                 isOuter = false;
                 //STAR CALCULATION
-                finalDestiation = targetsTransform[targetIndex].GetChild(1).GetChild(rand_2).GetComponent<Transform>();
+                finalDestiation = targetsTransform[targetIndex].GetChild(1).GetChild(pointIndex);
             }
-            else if(rand == 2)
+            else if(ringPos == 2)
             {
                 // Outer shots set isOuter, which makes Arrow score a ground hit as a miss.
                 isOuter = true;
                 //OUTER CALCULATION
-                finalDestiation = targetsTransform[targetIndex].GetChild(2).GetChild(rand_2).GetComponent<Transform>();
+                finalDestiation = targetsTransform[targetIndex].GetChild(2).GetChild(pointIndex);
             }
         }
         // Out of range or with an unknown ringPos, the previous destination is returned unchanged.
