@@ -29,7 +29,7 @@ public class TargetSwitcher : MonoBehaviour
             instance = this;
         }
         // Filled in Awake so the array exists before other scripts' Start calls use it.
-        GetTargetTansforms();
+        GetTargetTransforms();
     }
 
     void Start()
@@ -37,7 +37,7 @@ public class TargetSwitcher : MonoBehaviour
         SwitchTargetStart();
     }
 
-    private void GetTargetTansforms()
+    private void GetTargetTransforms()
     {
         childCount = gameObject.transform.childCount;
         targetsTransform = new Transform[childCount];
