@@ -6,7 +6,7 @@ public class Move : MonoBehaviour
     private float value;
     private float moveSpeed;
     private float burstSpeed;
-    private float tempMoveSpeed;
+    private float currentMoveSpeed;
     private TargetSwitcher targetSwitcher;
     private FrontCollider frontCollider;
 
@@ -19,7 +19,7 @@ public class Move : MonoBehaviour
         frontCollider.onSpeedDecrease += DecreaseSpeed;
 
         moveSpeed = 2f;
-        tempMoveSpeed = moveSpeed;
+        currentMoveSpeed = moveSpeed;
         burstSpeed = moveSpeed;
         // 2 + (2 / 100) * 800 = 18, nine times the base speed.
         burstSpeed += (moveSpeed / 100) * 800f; //BURST SPEED INCREASE 800%
@@ -30,18 +30,18 @@ public class Move : MonoBehaviour
         if (GameManager.instance.isStart && !GameManager.instance.isGameComplete)
         {
             // Moves along negative X only while the game runs and is not complete.
-            transform.position += new Vector3(Time.deltaTime * tempMoveSpeed * -1f, 0f, 0f);
+            transform.position += new Vector3(Time.deltaTime * currentMoveSpeed * -1f, 0f, 0f);
         }
     }
 
     public void SpeedIncrease()
     {
         // The burst lasts until FrontCollider raises onSpeedDecrease.
-        tempMoveSpeed = burstSpeed;
+        currentMoveSpeed = burstSpeed;
     }
 
     void DecreaseSpeed()
     {
-        tempMoveSpeed = moveSpeed;
+        currentMoveSpeed = moveSpeed;
     }
 }
