@@ -26,7 +26,7 @@ public class ArrowLauncher : MonoBehaviour
     [SerializeField] private float height;
     private float gravity = -30;
 
-    private float Aheight;
+    private float sphereHeight;
 
     [Header("Player Settings")] 
     [SerializeField] private Animator playerAnim;
@@ -50,8 +50,8 @@ public class ArrowLauncher : MonoBehaviour
 
         arrowIndex = 0;
         
-        // Apex height for the guide sphere, 10% below the arrow's; e.g. height 10 gives Aheight 9.
-        Aheight = height - height / 100 * 10;
+        // Apex height for the guide sphere, 10% below the arrow's; e.g. height 10 gives sphereHeight 9.
+        sphereHeight = height - height / 100 * 10;
     }
 
     public void DisableAllArrows()
@@ -134,13 +134,13 @@ public class ArrowLauncher : MonoBehaviour
         float displacement_Y = finalDest.position.y - rbDirection.position.y;
         Vector3 displacement_XZ = new Vector3(finalDest.position.x - rbDirection.position.x, 0,
             finalDest.position.z - rbDirection.position.z);
-        // Vertical speed that peaks exactly Aheight above the start; gravity is negative, so the
+        // Vertical speed that peaks exactly sphereHeight above the start; gravity is negative, so the
         // root is real.
-        Vector3 velocityY = Vector3.up * Mathf.Sqrt(-2 * gravity * Aheight);
+        Vector3 velocityY = Vector3.up * Mathf.Sqrt(-2 * gravity * sphereHeight);
         // Time up to the apex plus time down to the target; the target must lie below the apex, or
         // the second root is NaN.
-        Vector3 velocityXZ = displacement_XZ / (Mathf.Sqrt(-2 * Aheight / gravity) +
-                                                Mathf.Sqrt(2 * (displacement_Y - Aheight) / gravity));
+        Vector3 velocityXZ = displacement_XZ / (Mathf.Sqrt(-2 * sphereHeight / gravity) +
+                                                Mathf.Sqrt(2 * (displacement_Y - sphereHeight) / gravity));
 
         return velocityXZ + velocityY;
     }
